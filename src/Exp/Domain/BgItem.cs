@@ -1,0 +1,11 @@
+using Game.Domain;
+
+namespace Exp.Domain
+{
+    public class BgItem : Bot
+    {
+        public BgItem()
+        {
+        }
+    }
+}
