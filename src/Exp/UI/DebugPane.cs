@@ -4,7 +4,6 @@ using Game.UI;
 using Game.Util;
 using Exp.Domain;
 using Exp.Logic;
-using Exp.Util;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;

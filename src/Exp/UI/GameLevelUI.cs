@@ -21,7 +21,6 @@ namespace Exp.UI
             gameTimer = BeanFactory.GetBean<GameTimer>();
             levelManager = BeanFactory.GetBean<LevelManager>();
             gameTimer.AddCallback<GameEvent>(UpdateUI, 1.0f, null, true);
-            GetGameEventManager().AddListener(GameEvent.GAME_PAUSE, UpdateUI);
             GetGameEventManager().AddListener(GameEvent.TICK, OnTick);
             GetGameEventManager().AddListener(GameEvent.GAME_STATUS_CHANGE, OnStatusChange);
         }
@@ -30,6 +29,7 @@ namespace Exp.UI
         {
             timeText = GameObject.Find("UI Canvas/TimeLabel/Text").GetComponent<Text>();
             debugText = GameObject.Find("UI Canvas/DebugLabel/Text").GetComponent<Text>();
+            GetGameEventManager().AddListener(GameEvent.GAME_PAUSE, UpdateUI);
             var levelNameText = GameObject.Find("UI Canvas/MissionLabel/Text");
             if (levelNameText != null) 
             {
@@ -55,7 +55,7 @@ namespace Exp.UI
 
         private void OnStatusChange(GameEvent gameEvent)
         {
-            if (levelManager.GetStatus() == LevelStatus.READY)
+            if (levelManager.GetStatus() == GameStatus.COUNT_DOWN)
             {
                 Debug.Log("play count down");
                 var countdownDirector = GameObject.Find("UI Canvas/Countdown").GetComponent<UnityEngine.Playables.PlayableDirector>();

@@ -64,7 +64,7 @@ namespace Exp.UI
 
             player.Health += 10f;
 
-            GetGameEventManager().Broadcast(ExpGameEvent.TOKEN_COLLECT);
+            GetGameEventManager().Broadcast(ExpGameEvent.TOKEN_COLLECT, new Token { HP = 10f });
         }
     }
 }

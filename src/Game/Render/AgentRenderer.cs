@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
+using Game.UI;
 using Game.Util;
 using Game.Domain;
 using Game.Logic;

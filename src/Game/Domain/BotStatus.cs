@@ -1,0 +1,8 @@
+namespace Game.Domain
+{
+    public enum BotStatus
+    {
+        NORMAL,
+        END
+    }
+}

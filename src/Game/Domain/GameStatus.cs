@@ -1,0 +1,11 @@
+namespace Game.Domain
+{
+    public enum GameStatus
+    {
+        READY,
+        COUNT_DOWN,
+        RUNNING,
+        WIN,
+        LOSE
+    }
+}
