@@ -1,6 +1,7 @@
 // Stand-in for Unity's Camera, SpriteRenderer, Animator, ParticleSystem and
 // UnityEngine.Playables.PlayableDirector. Nothing is drawn or animated: they keep the state the
 // scripts set, for the player to read.
+using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -49,8 +50,16 @@ namespace UnityEngine
     {
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
+        private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+
         public void SetBool(string name, bool value)
         {
+            bools[name] = value;
+        }
+
+        public bool GetBool(string name)
+        {
+            return bools.TryGetValue(name, out bool value) && value;
         }
 
         public void SetTrigger(string name)
