@@ -120,7 +120,8 @@ namespace UnityEngine
         internal static bool held;
         internal static Vector3 position;
         internal static float pendingScroll;
-        private static bool wasHeld;
+        // A press given since the last frame: the next frame sees the button go down.
+        internal static bool pressed;
         private static bool down;
 
         public static Vector3 mousePosition => position;
@@ -139,14 +140,14 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
-            down = held && !wasHeld;
+            down = pressed;
+            pressed = false;
             mouseScrollDelta = new Vector2(0, pendingScroll);
             pendingScroll = 0;
         }
 
         internal static void EndFrame()
         {
-            wasHeld = held;
             down = false;
             mouseScrollDelta = new Vector2(0, 0);
         }
@@ -156,7 +157,7 @@ namespace UnityEngine
             held = false;
             position = Vector3.zero;
             pendingScroll = 0;
-            wasHeld = false;
+            pressed = false;
             down = false;
             mouseScrollDelta = new Vector2(0, 0);
         }

@@ -89,7 +89,7 @@ namespace Exp.UI
             currentLevelText.text = scoreManager.GetLevelName(level);
 
             currentScoreText.text = scoreManager.GetScoreTotal().ToString();
-            nextScoreText.text = scoreManager.GetLevelScore(level + 1).ToString();
+            nextScoreText.text = scoreManager.GetLevelScore(level).ToString();
         }
     }
 }
