@@ -91,13 +91,9 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
 
-        public static float unscaledDeltaTime { get; internal set; }
-
         public static float fixedDeltaTime => 0.02f;
 
         public static float time { get; internal set; }
-
-        public static float unscaledTime { get; internal set; }
 
         public static float timeScale { get; set; } = 1;
 
@@ -106,9 +102,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             deltaTime = 0;
-            unscaledDeltaTime = 0;
             time = 0;
-            unscaledTime = 0;
             timeScale = 1;
             frameCount = 0;
         }

@@ -22,11 +22,6 @@ namespace UnityEngine.Events
             listeners += call;
         }
 
-        public void RemoveAllListeners()
-        {
-            listeners = null;
-        }
-
         public void Invoke()
         {
             listeners?.Invoke();
@@ -40,11 +35,6 @@ namespace UnityEngine.Events
         public void AddListener(Action<T0> call)
         {
             listeners += call;
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners = null;
         }
 
         public void Invoke(T0 arg0)
