@@ -266,6 +266,7 @@ namespace Tests
             Play play = Play.Level();
             Lose(play);
             string s = play.Do("wait 3", "click " + FINISH + "ScorePane/Ad", "wait 2", "look");
+            Assert.Contains("AnyThink: loadVideoAd placement=YOUR_PLACEMENT_ID", s);
             Assert.Equal(10, PlayerPrefs.GetInt("scoreTotal"));
             Assert.Contains(Text(FINISH + "ScorePane/Score/Value", "10"), s);
             Assert.Contains(FINISH + "ScorePane/Ad: button (not interactable)", s);
@@ -278,6 +279,7 @@ namespace Tests
             Play play = Play.Menu();
             PlayerPrefs.SetInt("guide_has_show", 1);
             string s = play.Do("click UI Canvas/ButtonPane/StartButton", "wait 0.1", "click " + START + "CenterPane/Ad", "look");
+            Assert.Contains("AnyThink: loadVideoAd placement=YOUR_PLACEMENT_ID", s);
             foreach (string count in new[] { "Hp", "Finger", "Time" })
             {
                 Assert.Contains(Text(START + "CenterPane/" + count + "/Value", "6"), s);

@@ -127,6 +127,12 @@ namespace Tests
             Assert.DoesNotContain(SET + "CloseButton:", closed);
             Assert.Contains(START, closed);
             Assert.False(BeanFactory.GetBean<GameTimer>().HasPaused());
+            // A pane with its own Canvas is hidden by turning the Canvas off, and shown again.
+            Canvas canvas = GameObject.Find("UI Canvas").transform.Find("SettingPane").gameObject.AddComponent<Canvas>();
+            play.Do(C("ButtonPane/SettingButton"), C(SET + "CloseButton"));
+            Assert.False(canvas.enabled);
+            play.Do(C("ButtonPane/SettingButton"));
+            Assert.True(canvas.enabled);
         }
 
         [Fact]
@@ -138,6 +144,15 @@ namespace Tests
             Assert.Equal(-12.13, db, 2);
             Assert.Equal(0.5f, PlayerPrefs.GetFloat("MasterVolume"));
             Assert.Contains("SoundControl/Slider: audio UIForward", slid);
+            // A later run gives the mixer the remembered effects and music volumes too.
+            PlayerPrefs.SetFloat("SFXVolume", 0.5f);
+            PlayerPrefs.SetFloat("MusicVolume", 0.5f);
+            new Play(false).Do("wait 2");
+            AudioMixer mixer = Resources.Load<AudioMixer>("Audio/MainAudioMixer");
+            Assert.True(mixer.GetFloat("SFXVolume", out db));
+            Assert.Equal(-12.13, db, 2);
+            Assert.True(mixer.GetFloat("MusicVolume", out db));
+            Assert.Equal(-12.13, db, 2);
         }
 
         [Fact]

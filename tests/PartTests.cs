@@ -119,6 +119,14 @@ namespace Tests
             homes.RemoveAgent(next);
             play.Do("wait 0.05");
             Assert.True(obj == null);
+            // A model taller than wide is lifted by half its own scaled height.
+            GameObject prefab = BeanFactory.GetBean<PrefabFactory>().GetPrefab("Prefabs/Home");
+            prefab.transform.Find("Model").GetComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(100, 200), new Rect(0, 0, 100, 200), new Vector2(0.5f, 0.5f));
+            Home tall = new Home();
+            homes.AddAgent(tall);
+            play.Do("wait 0.05");
+            Transform model = tall.GetAttr<Transform>("agentObj").Find("Model");
+            Assert.Equal(model.localScale.y, model.localPosition.y, 3);
         }
 
         [Fact]

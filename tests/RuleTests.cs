@@ -272,6 +272,16 @@ namespace Tests
             timer.RemoveCallback(repeat);
             play.Do("wait 0.5");
             Assert.Equal(6, repeats);
+            // A value-type parameter matches its equal: added once, and removed.
+            int counted = 0;
+            Action<int> count = n => counted += n;
+            timer.AddCallback(count, 0.1f, 1, true);
+            timer.AddCallback(count, 0.1f, 1, true);
+            play.Do("wait 0.15");
+            Assert.Equal(1, counted);
+            timer.RemoveCallback(count, 1);
+            play.Do("wait 0.5");
+            Assert.Equal(1, counted);
         }
 
         [Fact]
@@ -298,6 +308,12 @@ namespace Tests
             events.Broadcast("x", 5);
             events.BroadcastPendingEvents();
             Assert.Equal(new[] { "b5", "a3" }, got.Skip(5));
+            // A type whose last listener is gone is passed over, and the events after it still run.
+            events.RemoveListener("y", a);
+            events.Broadcast("y", 6);
+            events.Broadcast("x", 7);
+            events.BroadcastPendingEvents();
+            Assert.Equal(new[] { "b7" }, got.Skip(7));
         }
 
         [Fact]

@@ -109,7 +109,7 @@ namespace Exp.Render
 
             float viewWidth = CameralUtils.GetViewWidth();
             float modelWidth = modelSprite.rect.width / 100;
-            float modelHeight = modelSprite.rect.width / 100;
+            float modelHeight = modelSprite.rect.height / 100;
             // Sprite pixels are divided by 100 to get units: a 200-pixel-wide sprite is 2 units,
             // so with a 6-unit view the scale is 6 / 2 / 2 = 1.5 and the model spans 3 units.
             float scale = viewWidth / 2 / modelWidth;

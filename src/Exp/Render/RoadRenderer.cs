@@ -118,8 +118,9 @@ namespace Exp.Render
                     int nextIndex = (i + 1) % roadObjs.Length;
                     // The tile goes one road height above its neighbour. When i is 0 the neighbour
                     // has not moved yet this tick, so subtracting step offsets the move it is
-                    // about to get; the 0.01 overlaps the two tiles slightly.
-                    pos.y = roadObjs[nextIndex].localPosition.y + roadHeight - step - 0.01f;
+                    // about to get; a neighbour that has moved needs no offset. The 0.01 overlaps
+                    // the two tiles slightly.
+                    pos.y = roadObjs[nextIndex].localPosition.y + roadHeight - (nextIndex > i ? step : 0) - 0.01f;
                 }
 
                 roadObjs[i].localPosition = pos;

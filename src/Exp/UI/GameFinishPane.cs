@@ -137,9 +137,7 @@ namespace Exp.UI
         private void ShowAd()
         {
             adButton.interactable = false;
-            adTip.text = languageManager.GetValue("adReward");
-            scoreManager.Add(result.Score);
-            AnimateScore(result.Score, result.Score * 2);
+            adManager.ShowAd();
         }
 
         private void OnAdClose(GameEvent gameEvent)

@@ -99,12 +99,7 @@ namespace Exp.UI
         private void ShowAd()
         {
             adButton.interactable = false;
-            adTip.text = languageManager.GetValue("adReward");
-            var player = playerManager.GetPlayer();
-            player.Health = player.Health * 2;
-            player.SetFingerNum(player.GetFingerNum() * 2);
-            player.SetTimeNum(player.GetTimeNum() * 2);
-            UpdateStatus();
+            adManager.ShowAd();
         }
         
         private void OnAdClose(GameEvent gameEvent)

@@ -15,6 +15,8 @@ namespace Game.Logic
         {
             gameMixer = ResourceLoader.Load<AudioMixer>("Audio/MainAudioMixer");
             gameMixer.SetFloat(masterVolumeKey, LogarithmicDbTransform(GetMasterVolume()));
+            gameMixer.SetFloat(sfxVolumeKey, LogarithmicDbTransform(GetSFXVolume()));
+            gameMixer.SetFloat(musicVolumeKey, LogarithmicDbTransform(GetMusicVolume()));
         }
         
         #region volume controll

@@ -49,7 +49,7 @@ namespace Game.Logic
 			Delegate @delegate = eventListeners[gameEvent.Type];
 			try
 			{
-				@delegate.DynamicInvoke(gameEvent);
+				@delegate?.DynamicInvoke(gameEvent);
 			}
 			catch (Exception ex)
 			{

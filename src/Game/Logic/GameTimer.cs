@@ -130,7 +130,7 @@ namespace Game.Logic
 		{
 			for (int i = 0; i < callbacks.Count; i++)
 			{
-				if (callbacks[i].Callback == callback && callbacks[i].Param == param)
+				if (callbacks[i].Callback == callback && Equals(callbacks[i].Param, param))
 				{
 					callbacks.RemoveAt(i);
 					break;

@@ -52,7 +52,8 @@ namespace Game.UI
         }
         protected bool IsVisible(Transform transform)
         {
-            return transform.gameObject.activeSelf;
+            Canvas canvas = transform.GetComponent<Canvas>();
+            return transform.gameObject.activeSelf && (canvas == null || canvas.enabled);
         }
         protected void SetVisible(Transform transform, bool value, bool animate = false)
         {
@@ -67,7 +68,7 @@ namespace Game.UI
         }
         protected void Show(Transform transform, bool animate = false)
         {
-            if(transform.gameObject.activeSelf)
+            if(IsVisible(transform))
             {
                 return;
             }
