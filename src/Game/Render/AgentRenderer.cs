@@ -106,10 +106,7 @@ namespace Game.Render
             Transform agentObj = agent.GetAttr<Transform>("agentObj");
             if(agentObj == null)
             {
-                if(agentObj == null)
-                {
-                    agentObj = CreateAgentObj(agent);
-                }
+                agentObj = CreateAgentObj(agent);
                 agent.SetAttr("agentObj", agentObj);
             }
             return agentObj;
@@ -170,13 +167,13 @@ namespace Game.Render
         {
             if(objContainer == null)
             {
-                GameObject contaienrObj = GameObject.Find("/" + GetObjContainerName());
-                if(contaienrObj == null)
+                GameObject containerObj = GameObject.Find("/" + GetObjContainerName());
+                if(containerObj == null)
                 {
-                    contaienrObj = new GameObject(GetObjContainerName());
-                    contaienrObj.layer = GetLayerMask(); // default
+                    containerObj = new GameObject(GetObjContainerName());
+                    containerObj.layer = GetLayerMask(); // default
                 }
-                objContainer = contaienrObj.transform;
+                objContainer = containerObj.transform;
             }
             return objContainer;
         }

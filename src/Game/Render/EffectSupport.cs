@@ -31,11 +31,11 @@ namespace Game.Render
             }
             if(scale != 1)
             {
-                foreach(ParticleSystem particle2 in particleObj.GetComponentsInChildren<ParticleSystem>())
+                foreach(ParticleSystem childParticle in particleObj.GetComponentsInChildren<ParticleSystem>())
                 {
-                    ParticleSystem.MainModule mainModule = particle2.main;
+                    ParticleSystem.MainModule mainModule = childParticle.main;
                     mainModule.scalingMode = ParticleSystemScalingMode.Hierarchy;
-                    particle2.transform.localScale = new Vector3(scale, scale, scale);
+                    childParticle.transform.localScale = new Vector3(scale, scale, scale);
                 }
             }
             gameTimer.AddCallback(RemoveEffect, duration, particleObj);

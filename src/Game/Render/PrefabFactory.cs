@@ -6,16 +6,16 @@ namespace Game.Render
 {
     public class PrefabFactory
     {
-        private IDictionary<string, GameObject> prefabes;
+        private IDictionary<string, GameObject> prefabs;
 
         public PrefabFactory()
         {
-            prefabes = new Dictionary<string, GameObject>();
+            prefabs = new Dictionary<string, GameObject>();
         }
 
         public GameObject GetPrefab(string name)
         {
-            if(!prefabes.ContainsKey(name))
+            if(!prefabs.ContainsKey(name))
             {
                 Debug.Log("load prefab : " + name);
                 GameObject prefabObj = ResourceLoader.Load<GameObject>(name);
@@ -24,9 +24,9 @@ namespace Game.Render
                     return null;
                 }
                 prefabObj.name = name;
-                prefabes.Add(name, prefabObj);
+                prefabs.Add(name, prefabObj);
             }
-            return prefabes[name];
+            return prefabs[name];
         }
     }
 }
