@@ -35,8 +35,7 @@ namespace Game.Domain
 		
 		public Agent()
 		{
-			int num = idCounter++;
-			ID = num.ToString();
+			ID = (idCounter++).ToString();
 			Position = Vector3.zero;
 			Rotation = Quaternion.identity;
 			Scale = Vector3.one;
@@ -74,14 +73,12 @@ namespace Game.Domain
 		
 		public void SetAttr(object obj)
 		{
-			System.Type type = obj.GetType();
-			SetAttr(type.FullName, obj);
+			SetAttr(obj.GetType().FullName, obj);
 		}
 		
 		public T GetAttr<T>()
 		{
-			System.Type type = typeof(T);
-			return (T)GetAttr(type.FullName);
+			return (T)GetAttr(typeof(T).FullName);
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace Game.Logic
             gameMixer.SetFloat(musicVolumeKey, LogarithmicDbTransform(GetMusicVolume()));
         }
         
-        #region volume controll
+        #region volume control
         public float GetMasterVolume()
         {
             return PlayerPrefs.GetFloat(masterVolumeKey, 1);

@@ -31,8 +31,7 @@ namespace Game.Logic
 		
 		public void Broadcast(string eventType, object data = null, bool immediate = false)
 		{
-			GameEvent obj = new GameEvent(eventType, data);
-			Broadcast(obj, immediate);
+			Broadcast(new GameEvent(eventType, data), immediate);
 		}
 		
 		public void Broadcast(GameEvent gameEvent, bool immediate = false)
@@ -46,24 +45,16 @@ namespace Game.Logic
 			{
 				return;
 			}
-			Delegate @delegate = eventListeners[gameEvent.Type];
-			try
-			{
-				@delegate?.DynamicInvoke(gameEvent);
-			}
-			catch (Exception ex)
-			{
-				throw ex;
-			}
+			eventListeners[gameEvent.Type]?.DynamicInvoke(gameEvent);
 		}
 		
 		public void BroadcastPendingEvents()
 		{
 			while (pendingEvents.Count > 0)
 			{
-				GameEvent obj = pendingEvents[0];
-				pendingEvents.Remove(obj);
-				Broadcast(obj, true);
+				GameEvent gameEvent = pendingEvents[0];
+				pendingEvents.Remove(gameEvent);
+				Broadcast(gameEvent, true);
 			}
 		}
 	}

@@ -123,7 +123,7 @@ namespace Game.Logic
 
 		public void RemoveCallback(Action callback)
 		{
-			RemoveCallback((Delegate)callback, null);
+			RemoveCallback(callback, null);
 		}
 
 		public void RemoveCallback(Delegate callback, object param = null)
