@@ -80,13 +80,13 @@ namespace Exp.Logic
             var player = playerManager.GetPlayer();
             for (var i = 0; i < homes.Count; i++)
             {
-                var view = homes[i];
-                var position = view.Position;
+                var home = homes[i];
+                var position = home.Position;
                 // target arrived
-                if (!view.IsArrived() && position.y < player.Position.y)
+                if (!home.IsArrived() && position.y < player.Position.y)
                 {
-                    view.SetArrived(true);
-                    playerManager.Arrive(view);
+                    home.SetArrived(true);
+                    playerManager.Arrive(home);
                     playerManager.Next(homes[(i + 1) % homes.Count]);
                 }
 
@@ -94,16 +94,16 @@ namespace Exp.Logic
                 // reset if out screen
                 if (position.y < -viewHeight / 2 - INTERVAL_DIS)
                 {
-                    // get last view
+                    // get previous home
                     var prevIndex = (i + homes.Count - 1) % homes.Count;
                     position = homes[prevIndex].Position;
                     position.y += INTERVAL_DIS + Random.value * INTERVAL_DIS;
-                    Reset(view);
+                    Reset(home);
                 }
 
                 // vertical move
                 position.y -= deltaTime * player.GetMove();
-                view.Position = position;
+                home.Position = position;
             }
         }
 

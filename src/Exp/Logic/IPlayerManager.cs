@@ -15,6 +15,6 @@ namespace Exp.Logic
 
         void UseFinger();
 
-        void SetCar(int v);
+        void SetCar(int car);
     }
 }

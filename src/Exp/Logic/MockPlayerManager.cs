@@ -27,19 +27,19 @@ namespace Exp.Logic
             gameEventManager.AddListener(GameEvent.FIXED_TICK, OnTick);
         }
 
-        public void SetCar(int v)
+        public void SetCar(int car)
         {
-            if (v <= 0)
+            if (car <= 0)
             {
-                v = 4;
+                car = 4;
             }
-            if (v > 4)
+            if (car > 4)
             {
-                v = 1;
+                car = 1;
             }
 
-            this.player.SetCar(v);
-            PlayerPrefs.SetInt(Player.CAR_KEY, v);
+            this.player.SetCar(car);
+            PlayerPrefs.SetInt(Player.CAR_KEY, car);
 
             this.gameEventManager.Broadcast(ExpGameEvent.CAR_CHANGE, null, false);
         }

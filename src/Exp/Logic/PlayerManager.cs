@@ -88,33 +88,33 @@ namespace Exp.Logic
         public void Next(Home home)
         {
             this.next = home;
-            var num0 = 3;
-            var num1 = 5;
+            var minCount = 3;
+            var maxCount = 5;
             if (player.GetSend() > 0)
             {
-                num0 = (int) (3 / (player.GetSend() / Mathf.Pow(player.GetSend(), 1.13f)));
-                num1 = (int) (5 / (player.GetSend() / Mathf.Pow(player.GetSend(), 1.13f)));
-                num0 = Math.Min(5, num0);
-                num1 = Math.Min(9, num1);
+                minCount = (int) (3 / (player.GetSend() / Mathf.Pow(player.GetSend(), 1.13f)));
+                maxCount = (int) (5 / (player.GetSend() / Mathf.Pow(player.GetSend(), 1.13f)));
+                minCount = Math.Min(5, minCount);
+                maxCount = Math.Min(9, maxCount);
             }
 
-            var num = Random.Range(num0, num1);
+            var count = Random.Range(minCount, maxCount);
             var values = Goods.Values();
-            var next = new List<string>();
-            while (next.Count < num)
+            var nextGoods = new List<string>();
+            while (nextGoods.Count < count)
             {
                 var i = Random.Range(0, values.Count);
                 var goods = values[i];
                 values.RemoveAt(i);
                 if (!goods.Equals(home.GetGoods()))
                 {
-                    next.Add(goods);
+                    nextGoods.Add(goods);
                 }
             }
 
-            Debug.Log($"Reset goods : {JsonUtils.ToJson(next)}, target={home.GetGoods()}");
-            next.Insert(Random.Range(1, num), home.GetGoods());
-            player.ResetGoods(next);
+            Debug.Log($"Reset goods : {JsonUtils.ToJson(nextGoods)}, target={home.GetGoods()}");
+            nextGoods.Insert(Random.Range(1, count), home.GetGoods());
+            player.ResetGoods(nextGoods);
         }
 
         public void UseTime()
@@ -156,7 +156,7 @@ namespace Exp.Logic
             this.gameEventManager.Broadcast(ExpGameEvent.USE_FINGER, null, false);
         }
 
-        public void SetCar(int v)
+        public void SetCar(int car)
         {
         }
     }
