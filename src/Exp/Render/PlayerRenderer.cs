@@ -45,7 +45,7 @@ namespace Exp.Render
             gameEventManager = BeanFactory.GetBean<GameEventManager>();
             gameEventManager.AddListener(GameEvent.TICK, OnTick);
             gameEventManager.AddListener(ExpGameEvent.GOODS_SEND, OnSend);
-            gameEventManager.AddListener(ExpGameEvent.CAR_CHANGE, OnLevelChange);
+            gameEventManager.AddListener(ExpGameEvent.CAR_CHANGE, OnCarChange);
             InitPlayerObj();
             // Each car index from 0 to CAR_NUM-1 is loaded once at start; unlike HomeRenderer,
             // this class keeps no cache of its own.
@@ -163,9 +163,9 @@ namespace Exp.Render
         }
         
         /// <summary>
-        /// 改变关卡
+        /// 改变小车
         /// </summary>
-        private void OnLevelChange(GameEvent gameEvent)
+        private void OnCarChange(GameEvent gameEvent)
         {
             // Only the car controller is swapped; position and scale keep their start-up values.
             InitModel(playerManager.GetPlayer());

@@ -47,8 +47,7 @@ namespace Exp.UI
         protected override void UpdateUI(GameEvent gameEvent = null)
         {
             base.UpdateUI(gameEvent);
-            var seconds = TimeFormater.Format((int)gameTimer.GetTime());
-            timeText.text = seconds;
+            timeText.text = TimeFormater.Format((int)gameTimer.GetTime());
             debugText.text = "FPS: " + frames.ToString();
             frames = 0;
         }

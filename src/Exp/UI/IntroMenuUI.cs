@@ -58,13 +58,13 @@ namespace Exp.UI
         private void InitLabels(Transform ui)
         {
             var scoreText = ui.Find("ScoreLabel/Text").GetComponent<Text>();
-            scoreText.text = scoreManager.GetScoreTotal().ToString() ?? "";
+            scoreText.text = scoreManager.GetScoreTotal().ToString();
             var levelText = ui.Find("LevelLabel/Text").GetComponent<Text>();
             levelText.text = scoreManager.GetLevelName();
-            var helpButton = ui.Find("LevelLabel").GetComponent<Button>();
-            helpButton.onClick.AddListener(ShowLevelGallery);
-            var shopButton = ui.Find("ScoreLabel").GetComponent<Button>();
-            shopButton.onClick.AddListener(ShowLevelGallery);
+            var levelButton = ui.Find("LevelLabel").GetComponent<Button>();
+            levelButton.onClick.AddListener(ShowLevelGallery);
+            var scoreButton = ui.Find("ScoreLabel").GetComponent<Button>();
+            scoreButton.onClick.AddListener(ShowLevelGallery);
         }
 
         private void ExitGame()

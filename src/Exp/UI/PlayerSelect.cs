@@ -35,10 +35,10 @@ namespace Exp.UI
             Transform playerSelect = GameObject.Find("UI Canvas/PlayerSelect").transform;
 
             prev = playerSelect.Find("Prev").GetComponent<Button>();
-            prev.onClick.AddListener(() => AddLevel(-1));
+            prev.onClick.AddListener(() => AddCar(-1));
 
             next = playerSelect.Find("Next").GetComponent<Button>();
-            next.onClick.AddListener(() => AddLevel(1));
+            next.onClick.AddListener(() => AddCar(1));
 
             levelPane = playerSelect.Find("Level");
 
@@ -49,10 +49,10 @@ namespace Exp.UI
             startButton = GameObject.Find("UI Canvas/ButtonPane/StartButton").GetComponent<Button>();
         }
 
-        private void AddLevel(int v)
+        private void AddCar(int step)
         {
             Player player = playerManager.GetPlayer();
-            playerManager.SetCar(player.GetCar() + v);
+            playerManager.SetCar(player.GetCar() + step);
 
             UpdateUI();
         }
