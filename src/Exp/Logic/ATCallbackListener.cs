@@ -109,17 +109,15 @@ namespace Exp.Logic
         private void OnShow()
         {
             Debug.Log("ad show");
-            GameEventManager em = BeanFactory.GetBean<GameEventManager>();
-            em.Broadcast(ExpGameEvent.AD_SHOW, null);
+            BeanFactory.GetBean<GameEventManager>().Broadcast(ExpGameEvent.AD_SHOW, null);
         }
         
         private void OnClose(bool hasReward = false)
         {
             Debug.Log("ad close : reward=" + hasReward);
-            GameEventManager em = BeanFactory.GetBean<GameEventManager>();
             // AD_CLOSE carries the bool as its Data, and listeners must cast it back; the event
             // manager is looked up from BeanFactory on each call.
-            em.Broadcast(ExpGameEvent.AD_CLOSE, hasReward);
+            BeanFactory.GetBean<GameEventManager>().Broadcast(ExpGameEvent.AD_CLOSE, hasReward);
         }
     }
 }

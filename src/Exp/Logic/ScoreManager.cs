@@ -299,8 +299,7 @@ namespace Exp.Logic
 
         public string GetLevelName()
         {
-            var level = GetLevel();
-            return GetLevelName(level);
+            return GetLevelName(GetLevel());
         }
 
         public string GetLevelName(int level)
