@@ -69,7 +69,6 @@ namespace Tests
 
         private static string Text(string path, string text) => path + ": text \"" + text + "\"";
 
-        // Job 18
         [Fact]
         public void GuideFirstThenStartPane()
         {
@@ -93,7 +92,6 @@ namespace Tests
             Assert.DoesNotContain(START + "ButtonsPane/StartButton: button", s);
         }
 
-        // Job 19
         [Fact]
         public void CountdownThenRunning()
         {
@@ -108,7 +106,6 @@ namespace Tests
             Assert.Contains("GameController: audio BgMusic", s);
         }
 
-        // Job 20
         [Fact]
         public void HomesAndRoadScrollAndClockCounts()
         {
@@ -133,7 +130,6 @@ namespace Tests
             Assert.Contains(Text(UI + "TimeLabel/Text", "00:20"), b);
         }
 
-        // Job 21
         [Fact]
         public void TapShowsNextGoods()
         {
@@ -145,7 +141,6 @@ namespace Tests
             Assert.Contains("Effects/Audio_Notice: audio one-shot", s);
         }
 
-        // Job 22
         [Fact]
         public void RightAndWrongDeliveries()
         {
@@ -168,7 +163,6 @@ namespace Tests
             Assert.Contains(Text(UI + "HpLabel/Text", "<color=#FF0000>1</color>"), Deliver(play, false));
         }
 
-        // Job 23
         [Fact]
         public void SendsGrantProps()
         {
@@ -185,7 +179,6 @@ namespace Tests
             Assert.DoesNotContain("MsgPane", play.Do("wait 2.1", "look"));
         }
 
-        // Job 24
         [Fact]
         public void TimePropHalvesSpeed()
         {
@@ -206,7 +199,6 @@ namespace Tests
             Assert.Equal(0, Courier.GetTimeNum());
         }
 
-        // Job 25
         [Fact]
         public void FingerPropPicksNextHomesGoods()
         {
@@ -223,7 +215,6 @@ namespace Tests
             Assert.Equal(0, Courier.GetFingerNum());
         }
 
-        // Job 26
         [Fact]
         public void LosingSavesAndShowsFinishPane()
         {
@@ -243,7 +234,6 @@ namespace Tests
             Assert.Contains(Text(FINISH + "ScorePane/Score/Value", "5"), play.Do("wait 1.5", "look"));
         }
 
-        // Job 27
         [Fact]
         public void PassingAThresholdShowsUpgradePane()
         {
@@ -259,7 +249,6 @@ namespace Tests
             Assert.DoesNotContain(UP, play.Do("click " + UI + "UpgradePane/ButtonsPane/OkButton", "look"));
         }
 
-        // Job 28
         [Fact]
         public void FinishAdDoublesScore()
         {
@@ -272,7 +261,6 @@ namespace Tests
             Assert.Contains(FINISH + "ScorePane/Ad: button (not interactable)", s);
         }
 
-        // Job 29
         [Fact]
         public void StartAdDoublesProps()
         {
@@ -290,7 +278,6 @@ namespace Tests
             Assert.Contains(Text(UI + "PropPane/Time/Count", "6"), s);
         }
 
-        // Job 30
         [Fact]
         public void PauseResumeResetAndMainMenu()
         {
@@ -315,7 +302,6 @@ namespace Tests
             Assert.Equal(5, PlayerPrefs.GetInt("scoreTotal"));
         }
 
-        // Job 31
         [Fact]
         public void FinishPaneResetAndMainMenu()
         {
@@ -330,7 +316,6 @@ namespace Tests
             Assert.Contains("scene: IntroMenu", s);
         }
 
-        // Job 32
         [Fact]
         public void RivalRisesAndSoundsWhilePassing()
         {
@@ -345,7 +330,6 @@ namespace Tests
             Assert.DoesNotContain("BitRole: audio", play.Do("wait 3.3", "look"));
         }
 
-        // Job 33
         [Fact]
         public void FiveTapsOnHpAddTen()
         {

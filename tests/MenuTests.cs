@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Jobs 2 to 17: the intro menu.
+    // The intro menu.
     public class MenuTests
     {
         private const string PV = "PrivacyPane/CenterPane/";
